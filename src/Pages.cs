@@ -1,0 +1,107 @@
+using System;
+using System.Windows.Input;
+
+namespace Xamarin.Forms.BehaviorsPack
+{
+    /// <summary>
+    /// Attached command properties for Page that run a command on Appearing, Disappearing and
+    /// LayoutChanged, always with a null parameter.
+    /// </summary>
+    public static class Pages
+    {
+        public static ICommand GetAppearing(BindableObject bindableObject)
+        {
+            return (ICommand)bindableObject.GetValue(AppearingProperty);
+        }
+
+        private static void OnAppearingChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var view = bindable as Page;
+            if (view != null)
+            {
+                // Subscribe only when a command first arrives and unsubscribe only when it is
+                // cleared; replacing a command leaves one handler, so it never fires twice.
+                if (oldValue == null && newValue != null)
+                    view.Appearing += OnAppearing;
+                else if (oldValue != null && newValue == null)
+                    view.Appearing -= OnAppearing;
+            }
+        }
+
+        private static void OnAppearing(object o, EventArgs eventArgs)
+        {
+            // The command is read at raise time, so a swapped command takes effect without
+            // resubscribing.
+            var c = GetAppearing((BindableObject)o);
+            if (c.CanExecute(null))
+                c.Execute(null);
+        }
+
+        #region Appearing Property
+        public static readonly BindableProperty AppearingProperty =
+            BindableProperty.CreateAttached("Appearing", typeof(ICommand), typeof(Pages), default(ICommand), BindingMode.OneWay, null, OnAppearingChanged);
+        #endregion
+
+        public static ICommand GetDisappearing(BindableObject bindableObject)
+        {
+            return (ICommand)bindableObject.GetValue(DisappearingProperty);
+        }
+
+        private static void OnDisappearingChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var view = bindable as Page;
+            if (view != null)
+            {
+                // Same null-transition rule as Appearing: one handler per page whatever the number
+                // of command swaps.
+                if (oldValue == null && newValue != null)
+                    view.Disappearing += OnDisappearing;
+                else if (oldValue != null && newValue == null)
+                    view.Disappearing -= OnDisappearing;
+            }
+        }
+
+        private static void OnDisappearing(object o, EventArgs eventArgs)
+        {
+            var c = GetDisappearing((BindableObject)o);
+            if (c.CanExecute(null))
+                c.Execute(null);
+        }
+
+        #region Disappearing Property
+        public static readonly BindableProperty DisappearingProperty =
+            BindableProperty.CreateAttached("Disappearing", typeof(ICommand), typeof(Pages), default(ICommand), BindingMode.OneWay, null, OnDisappearingChanged);
+        #endregion
+
+        public static ICommand GetLayoutChanged(BindableObject bindableObject)
+        {
+            return (ICommand)bindableObject.GetValue(LayoutChangedProperty);
+        }
+
+        private static void OnLayoutChangedChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var view = bindable as Page;
+            if (view != null)
+            {
+                // Bindings on other BindableObjects are ignored, since the cast yields null and
+                // nothing subscribes.
+                if (oldValue == null && newValue != null)
+                    view.LayoutChanged += OnLayoutChanged;
+                else if (oldValue != null && newValue == null)
+                    view.LayoutChanged -= OnLayoutChanged;
+            }
+        }
+
+        private static void OnLayoutChanged(object o, EventArgs eventArgs)
+        {
+            var c = GetLayoutChanged((BindableObject)o);
+            if (c.CanExecute(null))
+                c.Execute(null);
+        }
+
+        #region LayoutChanged Property
+        public static readonly BindableProperty LayoutChangedProperty =
+            BindableProperty.CreateAttached("LayoutChanged", typeof(ICommand), typeof(Pages), default(ICommand), BindingMode.OneWay, null, OnLayoutChangedChanged);
+        #endregion
+    }
+}

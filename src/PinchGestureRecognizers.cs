@@ -1,0 +1,77 @@
+using System;
+using System.Windows.Input;
+
+namespace Xamarin.Forms.BehaviorsPack
+{
+    /// <summary>
+    /// Attached command properties for PinchGestureRecognizer, one passing null and one passing the
+    /// pinch scale.
+    /// </summary>
+    public static class PinchGestureRecognizers
+    {
+        public static ICommand GetPinchUpdated(BindableObject bindableObject)
+        {
+            return (ICommand)bindableObject.GetValue(PinchUpdatedProperty);
+        }
+
+        private static void OnPinchUpdatedChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var view = bindable as PinchGestureRecognizer;
+            if (view != null)
+            {
+                // Only null transitions change the subscription, so swapping commands never
+                // doubles the handler.
+                if (oldValue == null && newValue != null)
+                    view.PinchUpdated += OnPinchUpdated;
+                else if (oldValue != null && newValue == null)
+                    view.PinchUpdated -= OnPinchUpdated;
+            }
+        }
+
+        private static void OnPinchUpdated(object o, EventArgs eventArgs)
+        {
+            // No event data is forwarded here; PinchUpdatedNotifyScale provides the scale.
+            var c = GetPinchUpdated((BindableObject)o);
+            if (c.CanExecute(null))
+                c.Execute(null);
+        }
+
+        #region PinchUpdated Property
+        public static readonly BindableProperty PinchUpdatedProperty =
+            BindableProperty.CreateAttached("PinchUpdated", typeof(ICommand), typeof(PinchGestureRecognizers), default(ICommand), BindingMode.OneWay, null, OnPinchUpdatedChanged);
+        #endregion
+
+        public static ICommand GetPinchUpdatedNotifyScale(BindableObject bindableObject)
+        {
+            return (ICommand)bindableObject.GetValue(PinchUpdatedNotifyScaleProperty);
+        }
+
+        private static void OnPinchUpdatedNotifyScaleChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var view = bindable as PinchGestureRecognizer;
+            if (view != null)
+            {
+                if (oldValue == null && newValue != null)
+                    view.PinchUpdated += OnPinchUpdatedNotifyScale;
+                else if (oldValue != null && newValue == null)
+                    view.PinchUpdated -= OnPinchUpdatedNotifyScale;
+            }
+        }
+
+        /// <summary>
+        /// Scale is passed as a boxed double for each update; CanExecute and Execute get the same
+        /// value.
+        /// </summary>
+        private static void OnPinchUpdatedNotifyScale(object o, PinchGestureUpdatedEventArgs eventArgs)
+        {
+            var c = GetPinchUpdatedNotifyScale((BindableObject)o);
+            if (c.CanExecute(eventArgs.Scale))
+                c.Execute(eventArgs.Scale);
+        }
+
+        #region PinchUpdatedNotifyScale Property
+        public static readonly BindableProperty PinchUpdatedNotifyScaleProperty =
+            BindableProperty.CreateAttached("PinchUpdatedNotifyScale", typeof(ICommand), typeof(PinchGestureRecognizers), default(ICommand), BindingMode.OneWay, null, OnPinchUpdatedNotifyScaleChanged);
+        #endregion
+    }
+}
