@@ -12,6 +12,7 @@ class ViewModel
     public ICommand Scrolled { get; } = Print("Scrolled ScrollY");
     public ICommand Search { get; } = Print("SearchButtonPressed");
     public ICommand Checked { get; } = Print("CheckedChanged value");
+    public ICommand Pan { get; } = Print("PanUpdated TotalX");
 }
 
 static class Program
@@ -25,7 +26,11 @@ static class Program
         searchBar.SetBinding(SearchBars.SearchButtonPressedProperty, nameof(ViewModel.Search));
         var radioButton = new RadioButton();
         radioButton.SetBinding(RadioButtons.CheckedChangedNotifyValueProperty, nameof(ViewModel.Checked));
-        var page = new ContentPage { Content = new StackLayout { Children = { scrollView, searchBar, radioButton } } };
+        var pan = new PanGestureRecognizer();
+        pan.SetBinding(PanGestureRecognizers.PanUpdatedNotifyTotalXProperty, nameof(ViewModel.Pan));
+        var box = new BoxView();
+        box.GestureRecognizers.Add(pan);
+        var page = new ContentPage { Content = new StackLayout { Children = { scrollView, searchBar, radioButton, box } } };
         page.SetBinding(Pages.AppearingProperty, nameof(ViewModel.Appearing));
         page.BindingContext = new ViewModel();
 
@@ -34,5 +39,7 @@ static class Program
         ((IScrollViewController)scrollView).SetScrolledPosition(0, 120);
         ((ISearchBarController)searchBar).OnSearchButtonPressed();
         radioButton.IsChecked = true;
+        ((IPanGestureController)pan).SendPanStarted(box, 1);
+        ((IPanGestureController)pan).SendPan(box, 30, 0, 1);
     }
 }

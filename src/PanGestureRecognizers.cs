@@ -20,19 +20,21 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 // Only the null-to-command and command-to-null transitions change the
-                // subscription, so replacing the command never adds a second handler.
+                // subscription, so replacing the command never adds a second handler. PanUpdated's
+                // sender is the view, so each handler is bound to its recognizer, which holds the
+                // command; removing the same pair finds the handler again.
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += OnPanUpdated;
+                    view.PanUpdated += view.OnPanUpdated;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= OnPanUpdated;
+                    view.PanUpdated -= view.OnPanUpdated;
             }
         }
 
-        private static void OnPanUpdated(object o, EventArgs eventArgs)
+        private static void OnPanUpdated(this PanGestureRecognizer recognizer, object o, EventArgs eventArgs)
         {
             // This variant passes null rather than event values; use the Notify properties to
             // receive them.
-            var c = GetPanUpdated((BindableObject)o);
+            var c = GetPanUpdated(recognizer);
             if (c.CanExecute(null))
                 c.Execute(null);
         }
@@ -53,9 +55,9 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += OnPanUpdatedNotifyGestureId;
+                    view.PanUpdated += view.OnPanUpdatedNotifyGestureId;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= OnPanUpdatedNotifyGestureId;
+                    view.PanUpdated -= view.OnPanUpdatedNotifyGestureId;
             }
         }
 
@@ -63,9 +65,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// The command receives the boxed int GestureId for every pan update, so CanExecute and
         /// Execute see the same value.
         /// </summary>
-        private static void OnPanUpdatedNotifyGestureId(object o, PanUpdatedEventArgs eventArgs)
+        private static void OnPanUpdatedNotifyGestureId(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyGestureId((BindableObject)o);
+            var c = GetPanUpdatedNotifyGestureId(recognizer);
             if (c.CanExecute(eventArgs.GestureId))
                 c.Execute(eventArgs.GestureId);
         }
@@ -86,9 +88,9 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += OnPanUpdatedNotifyTotalX;
+                    view.PanUpdated += view.OnPanUpdatedNotifyTotalX;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= OnPanUpdatedNotifyTotalX;
+                    view.PanUpdated -= view.OnPanUpdatedNotifyTotalX;
             }
         }
 
@@ -96,9 +98,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// TotalX is passed as a boxed double; the command's parameter handling has to accept a
         /// double.
         /// </summary>
-        private static void OnPanUpdatedNotifyTotalX(object o, PanUpdatedEventArgs eventArgs)
+        private static void OnPanUpdatedNotifyTotalX(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyTotalX((BindableObject)o);
+            var c = GetPanUpdatedNotifyTotalX(recognizer);
             if (c.CanExecute(eventArgs.TotalX))
                 c.Execute(eventArgs.TotalX);
         }
@@ -119,18 +121,18 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += OnPanUpdatedNotifyTotalY;
+                    view.PanUpdated += view.OnPanUpdatedNotifyTotalY;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= OnPanUpdatedNotifyTotalY;
+                    view.PanUpdated -= view.OnPanUpdatedNotifyTotalY;
             }
         }
 
         /// <summary>
         /// TotalY is passed as a boxed double, the vertical counterpart of TotalX.
         /// </summary>
-        private static void OnPanUpdatedNotifyTotalY(object o, PanUpdatedEventArgs eventArgs)
+        private static void OnPanUpdatedNotifyTotalY(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyTotalY((BindableObject)o);
+            var c = GetPanUpdatedNotifyTotalY(recognizer);
             if (c.CanExecute(eventArgs.TotalY))
                 c.Execute(eventArgs.TotalY);
         }

@@ -20,18 +20,19 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 // Only null transitions change the subscription, so swapping commands never
-                // doubles the handler.
+                // doubles the handler. PinchUpdated's sender is the view, so each handler is bound
+                // to its recognizer, which holds the command; removing the same pair finds it again.
                 if (oldValue == null && newValue != null)
-                    view.PinchUpdated += OnPinchUpdated;
+                    view.PinchUpdated += view.OnPinchUpdated;
                 else if (oldValue != null && newValue == null)
-                    view.PinchUpdated -= OnPinchUpdated;
+                    view.PinchUpdated -= view.OnPinchUpdated;
             }
         }
 
-        private static void OnPinchUpdated(object o, EventArgs eventArgs)
+        private static void OnPinchUpdated(this PinchGestureRecognizer recognizer, object o, EventArgs eventArgs)
         {
             // No event data is forwarded here; PinchUpdatedNotifyScale provides the scale.
-            var c = GetPinchUpdated((BindableObject)o);
+            var c = GetPinchUpdated(recognizer);
             if (c.CanExecute(null))
                 c.Execute(null);
         }
@@ -52,9 +53,9 @@ namespace Xamarin.Forms.BehaviorsPack
             if (view != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PinchUpdated += OnPinchUpdatedNotifyScale;
+                    view.PinchUpdated += view.OnPinchUpdatedNotifyScale;
                 else if (oldValue != null && newValue == null)
-                    view.PinchUpdated -= OnPinchUpdatedNotifyScale;
+                    view.PinchUpdated -= view.OnPinchUpdatedNotifyScale;
             }
         }
 
@@ -62,9 +63,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// Scale is passed as a boxed double for each update; CanExecute and Execute get the same
         /// value.
         /// </summary>
-        private static void OnPinchUpdatedNotifyScale(object o, PinchGestureUpdatedEventArgs eventArgs)
+        private static void OnPinchUpdatedNotifyScale(this PinchGestureRecognizer recognizer, object o, PinchGestureUpdatedEventArgs eventArgs)
         {
-            var c = GetPinchUpdatedNotifyScale((BindableObject)o);
+            var c = GetPinchUpdatedNotifyScale(recognizer);
             if (c.CanExecute(eventArgs.Scale))
                 c.Execute(eventArgs.Scale);
         }

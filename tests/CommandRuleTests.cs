@@ -33,6 +33,22 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
             page.SendDisappearing();
         }
 
+        static T OnBoxView<T>(T recognizer) where T : GestureRecognizer
+        {
+            new BoxView().GestureRecognizers.Add(recognizer);
+            return recognizer;
+        }
+
+        static void Pan(PanGestureRecognizer pan)
+        {
+            ((IPanGestureController)pan).SendPan((Element)pan.Parent, 3, 4, 7);
+        }
+
+        static void Pinch(PinchGestureRecognizer pinch)
+        {
+            ((IPinchGestureController)pinch).SendPinch((Element)pinch.Parent, 1.5, new Point(0.5, 0.5));
+        }
+
         static void FocusAndUnfocus(SearchHandler handler)
         {
             handler.SetIsFocused(true);
@@ -46,6 +62,12 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
             Case(Pages.AppearingProperty, () => new ContentPage(), AppearAndDisappear),
             Case(Pages.DisappearingProperty, () => new ContentPage(), AppearAndDisappear),
             Case(Pages.LayoutChangedProperty, LaidOutPage, p => p.Layout(new Rectangle(0, 0, p.Width + 321, 480))),
+            Case(PanGestureRecognizers.PanUpdatedProperty, () => OnBoxView(new PanGestureRecognizer()), Pan),
+            Case(PanGestureRecognizers.PanUpdatedNotifyGestureIdProperty, () => OnBoxView(new PanGestureRecognizer()), Pan),
+            Case(PanGestureRecognizers.PanUpdatedNotifyTotalXProperty, () => OnBoxView(new PanGestureRecognizer()), Pan),
+            Case(PanGestureRecognizers.PanUpdatedNotifyTotalYProperty, () => OnBoxView(new PanGestureRecognizer()), Pan),
+            Case(PinchGestureRecognizers.PinchUpdatedProperty, () => OnBoxView(new PinchGestureRecognizer()), Pinch),
+            Case(PinchGestureRecognizers.PinchUpdatedNotifyScaleProperty, () => OnBoxView(new PinchGestureRecognizer()), Pinch),
             Case(Pickers.SelectedIndexChangedProperty, () => new Picker { ItemsSource = new[] { "a", "b" } }, p => p.SelectedIndex = p.SelectedIndex == 0 ? 1 : 0),
             Case(RadioButtons.CheckedChangedProperty, () => new RadioButton(), b => b.IsChecked = !b.IsChecked),
             Case(RadioButtons.CheckedChangedNotifyValueProperty, () => new RadioButton(), b => b.IsChecked = !b.IsChecked),
