@@ -15,6 +15,14 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
             return new Command(p => received.Add(p), p => canExecute);
         }
 
+        // A page whose Layout lays out its content and raises LayoutChanged, as on a platform.
+        internal static ContentPage LaidOutPage()
+        {
+            var page = new ContentPage { Content = new Label(), IsPlatformEnabled = true };
+            page.Content.IsPlatformEnabled = true;
+            return page;
+        }
+
         [Fact]
         public void GeometryGroupRunsCommandWhenChildrenChange()
         {
@@ -42,8 +50,7 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
         [Fact]
         public void PageRunsCommandsOnAppearingDisappearingAndLayoutChanged()
         {
-            var page = new ContentPage { Content = new Label(), IsPlatformEnabled = true };
-            page.Content.IsPlatformEnabled = true;
+            var page = LaidOutPage();
             var appearing = new List<object>();
             var disappearing = new List<object>();
             var layoutChanged = new List<object>();

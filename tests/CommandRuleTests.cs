@@ -20,13 +20,6 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
             return (property, () => make(), o => raise((T)o));
         }
 
-        static ContentPage LaidOutPage()
-        {
-            var page = new ContentPage { Content = new Label(), IsPlatformEnabled = true };
-            page.Content.IsPlatformEnabled = true;
-            return page;
-        }
-
         static void AppearAndDisappear(Page page)
         {
             page.SendAppearing();
@@ -47,6 +40,21 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
         static void Pinch(PinchGestureRecognizer pinch)
         {
             ((IPinchGestureController)pinch).SendPinch((Element)pinch.Parent, 1.5, new Point(0.5, 0.5));
+        }
+
+        static void ScrollDown(ScrollView view)
+        {
+            ((IScrollViewController)view).SetScrolledPosition(0, view.ScrollY + 1);
+        }
+
+        static void RequestScroll(ScrollView view)
+        {
+            _ = view.ScrollToAsync(0, 10, false);
+        }
+
+        static void SelectOther(CollectionView view)
+        {
+            view.SelectedItem = Equals(view.SelectedItem, "a") ? "b" : "a";
         }
 
         static void FocusAndUnfocus(SearchHandler handler)
@@ -73,22 +81,22 @@ namespace Xamarin.Forms.BehaviorsPack.Tests
             Case(RadioButtons.CheckedChangedNotifyValueProperty, () => new RadioButton(), b => b.IsChecked = !b.IsChecked),
             Case(RefreshViews.RefreshingProperty, () => new RefreshView(), v => { v.IsRefreshing = false; v.IsRefreshing = true; }),
             Case(RowDefinitions.SizeChangedProperty, () => new RowDefinition(), r => r.Height = new GridLength(r.Height.Value + 1)),
-            Case(ScrollViews.ScrolledProperty, () => new ScrollView(), v => ((IScrollViewController)v).SetScrolledPosition(0, v.ScrollY + 1)),
-            Case(ScrollViews.ScrolledNotifyScrollXProperty, () => new ScrollView(), v => ((IScrollViewController)v).SetScrolledPosition(0, v.ScrollY + 1)),
-            Case(ScrollViews.ScrolledNotifyScrollYProperty, () => new ScrollView(), v => ((IScrollViewController)v).SetScrolledPosition(0, v.ScrollY + 1)),
-            Case(ScrollViews.ScrollToRequestedProperty, () => new ScrollView { IsPlatformEnabled = true }, v => v.ScrollToAsync(0, 10, false)),
-            Case(ScrollViews.ScrollToRequestedNotifyScrollXProperty, () => new ScrollView { IsPlatformEnabled = true }, v => v.ScrollToAsync(0, 10, false)),
-            Case(ScrollViews.ScrollToRequestedNotifyScrollYProperty, () => new ScrollView { IsPlatformEnabled = true }, v => v.ScrollToAsync(0, 10, false)),
-            Case(ScrollViews.ScrollToRequestedNotifyShouldAnimateProperty, () => new ScrollView { IsPlatformEnabled = true }, v => v.ScrollToAsync(0, 10, false)),
+            Case(ScrollViews.ScrolledProperty, () => new ScrollView(), ScrollDown),
+            Case(ScrollViews.ScrolledNotifyScrollXProperty, () => new ScrollView(), ScrollDown),
+            Case(ScrollViews.ScrolledNotifyScrollYProperty, () => new ScrollView(), ScrollDown),
+            Case(ScrollViews.ScrollToRequestedProperty, () => new ScrollView { IsPlatformEnabled = true }, RequestScroll),
+            Case(ScrollViews.ScrollToRequestedNotifyScrollXProperty, () => new ScrollView { IsPlatformEnabled = true }, RequestScroll),
+            Case(ScrollViews.ScrollToRequestedNotifyScrollYProperty, () => new ScrollView { IsPlatformEnabled = true }, RequestScroll),
+            Case(ScrollViews.ScrollToRequestedNotifyShouldAnimateProperty, () => new ScrollView { IsPlatformEnabled = true }, RequestScroll),
             Case(SearchBars.SearchButtonPressedProperty, () => new SearchBar(), b => ((ISearchBarController)b).OnSearchButtonPressed()),
             Case(SearchHandlers.FocusChangeRequestedProperty, () => new SearchHandler(), h => h.Focus()),
             Case(SearchHandlers.FocusChangeRequestedNotifyFocusProperty, () => new SearchHandler(), h => h.Focus()),
             Case(SearchHandlers.FocusChangeRequestedNotifyResultProperty, () => new SearchHandler(), h => h.Focus()),
             Case(SearchHandlers.FocusedProperty, () => new SearchHandler(), FocusAndUnfocus),
             Case(SearchHandlers.UnfocusedProperty, () => new SearchHandler(), FocusAndUnfocus),
-            Case(SelectableItemsViews.SelectionChangedProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, v => v.SelectedItem = Equals(v.SelectedItem, "a") ? "b" : "a"),
-            Case(SelectableItemsViews.SelectionChangedNotifyPreviousSelectionProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, v => v.SelectedItem = Equals(v.SelectedItem, "a") ? "b" : "a"),
-            Case(SelectableItemsViews.SelectionChangedNotifyCurrentSelectionProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, v => v.SelectedItem = Equals(v.SelectedItem, "a") ? "b" : "a"),
+            Case(SelectableItemsViews.SelectionChangedProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, SelectOther),
+            Case(SelectableItemsViews.SelectionChangedNotifyPreviousSelectionProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, SelectOther),
+            Case(SelectableItemsViews.SelectionChangedNotifyCurrentSelectionProperty, () => new CollectionView { SelectionMode = SelectionMode.Single }, SelectOther),
         }.ToDictionary(c => c.Property.DeclaringType.Name + "." + c.Property.PropertyName);
 
         public static IEnumerable<object[]> Names => Cases.Keys.Select(name => new object[] { name });
