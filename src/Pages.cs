@@ -16,15 +16,15 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnAppearingChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as Page;
-            if (view != null)
+            var page = bindable as Page;
+            if (page != null)
             {
                 // Subscribe only when a command first arrives and unsubscribe only when it is
                 // cleared; replacing a command leaves one handler, so it never fires twice.
                 if (oldValue == null && newValue != null)
-                    view.Appearing += OnAppearing;
+                    page.Appearing += OnAppearing;
                 else if (oldValue != null && newValue == null)
-                    view.Appearing -= OnAppearing;
+                    page.Appearing -= OnAppearing;
             }
         }
 
@@ -49,15 +49,15 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnDisappearingChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as Page;
-            if (view != null)
+            var page = bindable as Page;
+            if (page != null)
             {
                 // Same null-transition rule as Appearing: one handler per page whatever the number
                 // of command swaps.
                 if (oldValue == null && newValue != null)
-                    view.Disappearing += OnDisappearing;
+                    page.Disappearing += OnDisappearing;
                 else if (oldValue != null && newValue == null)
-                    view.Disappearing -= OnDisappearing;
+                    page.Disappearing -= OnDisappearing;
             }
         }
 
@@ -80,15 +80,15 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnLayoutChangedChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as Page;
-            if (view != null)
+            var page = bindable as Page;
+            if (page != null)
             {
                 // Bindings on other BindableObjects are ignored, since the cast yields null and
                 // nothing subscribes.
                 if (oldValue == null && newValue != null)
-                    view.LayoutChanged += OnLayoutChanged;
+                    page.LayoutChanged += OnLayoutChanged;
                 else if (oldValue != null && newValue == null)
-                    view.LayoutChanged -= OnLayoutChanged;
+                    page.LayoutChanged -= OnLayoutChanged;
             }
         }
 

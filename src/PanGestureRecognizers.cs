@@ -16,17 +16,17 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPanUpdatedChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PanGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PanGestureRecognizer;
+            if (recognizer != null)
             {
                 // Only the null-to-command and command-to-null transitions change the
                 // subscription, so replacing the command never adds a second handler. PanUpdated's
                 // sender is the view, so each handler is bound to its recognizer, which holds the
                 // command; removing the same pair finds the handler again.
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += view.OnPanUpdated;
+                    recognizer.PanUpdated += recognizer.OnPanUpdated;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= view.OnPanUpdated;
+                    recognizer.PanUpdated -= recognizer.OnPanUpdated;
             }
         }
 
@@ -51,13 +51,13 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPanUpdatedNotifyGestureIdChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PanGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PanGestureRecognizer;
+            if (recognizer != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += view.OnPanUpdatedNotifyGestureId;
+                    recognizer.PanUpdated += recognizer.OnPanUpdatedNotifyGestureId;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= view.OnPanUpdatedNotifyGestureId;
+                    recognizer.PanUpdated -= recognizer.OnPanUpdatedNotifyGestureId;
             }
         }
 
@@ -84,13 +84,13 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPanUpdatedNotifyTotalXChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PanGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PanGestureRecognizer;
+            if (recognizer != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += view.OnPanUpdatedNotifyTotalX;
+                    recognizer.PanUpdated += recognizer.OnPanUpdatedNotifyTotalX;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= view.OnPanUpdatedNotifyTotalX;
+                    recognizer.PanUpdated -= recognizer.OnPanUpdatedNotifyTotalX;
             }
         }
 
@@ -117,13 +117,13 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPanUpdatedNotifyTotalYChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PanGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PanGestureRecognizer;
+            if (recognizer != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PanUpdated += view.OnPanUpdatedNotifyTotalY;
+                    recognizer.PanUpdated += recognizer.OnPanUpdatedNotifyTotalY;
                 else if (oldValue != null && newValue == null)
-                    view.PanUpdated -= view.OnPanUpdatedNotifyTotalY;
+                    recognizer.PanUpdated -= recognizer.OnPanUpdatedNotifyTotalY;
             }
         }
 

@@ -16,16 +16,16 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPinchUpdatedChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PinchGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PinchGestureRecognizer;
+            if (recognizer != null)
             {
                 // Only null transitions change the subscription, so swapping commands never
                 // doubles the handler. PinchUpdated's sender is the view, so each handler is bound
                 // to its recognizer, which holds the command; removing the same pair finds it again.
                 if (oldValue == null && newValue != null)
-                    view.PinchUpdated += view.OnPinchUpdated;
+                    recognizer.PinchUpdated += recognizer.OnPinchUpdated;
                 else if (oldValue != null && newValue == null)
-                    view.PinchUpdated -= view.OnPinchUpdated;
+                    recognizer.PinchUpdated -= recognizer.OnPinchUpdated;
             }
         }
 
@@ -49,13 +49,13 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnPinchUpdatedNotifyScaleChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as PinchGestureRecognizer;
-            if (view != null)
+            var recognizer = bindable as PinchGestureRecognizer;
+            if (recognizer != null)
             {
                 if (oldValue == null && newValue != null)
-                    view.PinchUpdated += view.OnPinchUpdatedNotifyScale;
+                    recognizer.PinchUpdated += recognizer.OnPinchUpdatedNotifyScale;
                 else if (oldValue != null && newValue == null)
-                    view.PinchUpdated -= view.OnPinchUpdatedNotifyScale;
+                    recognizer.PinchUpdated -= recognizer.OnPinchUpdatedNotifyScale;
             }
         }
 

@@ -16,15 +16,15 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnSizeChangedChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = bindable as RowDefinition;
-            if (view != null)
+            var rowDefinition = bindable as RowDefinition;
+            if (rowDefinition != null)
             {
                 // Subscription changes only when the command goes from null to set or back,
                 // keeping one handler per row.
                 if (oldValue == null && newValue != null)
-                    view.SizeChanged += OnSizeChanged;
+                    rowDefinition.SizeChanged += OnSizeChanged;
                 else if (oldValue != null && newValue == null)
-                    view.SizeChanged -= OnSizeChanged;
+                    rowDefinition.SizeChanged -= OnSizeChanged;
             }
         }
 
