@@ -32,9 +32,9 @@ namespace Xamarin.Forms.BehaviorsPack
         private static void OnDisplayRequested(object o, EventArgs eventArgs)
         {
             // The sender is the view the handler was attached to, so the cast holds.
-            var c = GetDisplayRequested((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetDisplayRequested((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region Display Requested Property

@@ -32,9 +32,9 @@ namespace Xamarin.Forms.BehaviorsPack
         {
             // The command is read at raise time, so a swapped command takes effect without
             // resubscribing.
-            var c = GetAppearing((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetAppearing((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region Appearing Property
@@ -63,9 +63,9 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnDisappearing(object o, EventArgs eventArgs)
         {
-            var c = GetDisappearing((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetDisappearing((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region Disappearing Property
@@ -94,9 +94,9 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnLayoutChanged(object o, EventArgs eventArgs)
         {
-            var c = GetLayoutChanged((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetLayoutChanged((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region LayoutChanged Property

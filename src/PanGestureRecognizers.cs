@@ -34,9 +34,9 @@ namespace Xamarin.Forms.BehaviorsPack
         {
             // This variant passes null rather than event values; use the Notify properties to
             // receive them.
-            var c = GetPanUpdated(recognizer);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetPanUpdated(recognizer);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region PanUpdated Property
@@ -67,9 +67,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// </summary>
         private static void OnPanUpdatedNotifyGestureId(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyGestureId(recognizer);
-            if (c.CanExecute(eventArgs.GestureId))
-                c.Execute(eventArgs.GestureId);
+            var command = GetPanUpdatedNotifyGestureId(recognizer);
+            if (command.CanExecute(eventArgs.GestureId))
+                command.Execute(eventArgs.GestureId);
         }
 
         #region PanUpdatedNotifyGestureId Property
@@ -100,9 +100,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// </summary>
         private static void OnPanUpdatedNotifyTotalX(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyTotalX(recognizer);
-            if (c.CanExecute(eventArgs.TotalX))
-                c.Execute(eventArgs.TotalX);
+            var command = GetPanUpdatedNotifyTotalX(recognizer);
+            if (command.CanExecute(eventArgs.TotalX))
+                command.Execute(eventArgs.TotalX);
         }
 
         #region PanUpdatedNotifyTotalX Property
@@ -132,9 +132,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// </summary>
         private static void OnPanUpdatedNotifyTotalY(this PanGestureRecognizer recognizer, object o, PanUpdatedEventArgs eventArgs)
         {
-            var c = GetPanUpdatedNotifyTotalY(recognizer);
-            if (c.CanExecute(eventArgs.TotalY))
-                c.Execute(eventArgs.TotalY);
+            var command = GetPanUpdatedNotifyTotalY(recognizer);
+            if (command.CanExecute(eventArgs.TotalY))
+                command.Execute(eventArgs.TotalY);
         }
 
         #region PanUpdatedNotifyTotalY Property

@@ -30,9 +30,9 @@ namespace Xamarin.Forms.BehaviorsPack
 
         private static void OnSelectedIndexChanged(object o, EventArgs eventArgs)
         {
-            var c = GetSelectedIndexChanged((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetSelectedIndexChanged((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region SelectedIndexChanged Property

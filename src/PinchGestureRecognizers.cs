@@ -32,9 +32,9 @@ namespace Xamarin.Forms.BehaviorsPack
         private static void OnPinchUpdated(this PinchGestureRecognizer recognizer, object o, EventArgs eventArgs)
         {
             // No event data is forwarded here; PinchUpdatedNotifyScale provides the scale.
-            var c = GetPinchUpdated(recognizer);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetPinchUpdated(recognizer);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region PinchUpdated Property
@@ -65,9 +65,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// </summary>
         private static void OnPinchUpdatedNotifyScale(this PinchGestureRecognizer recognizer, object o, PinchGestureUpdatedEventArgs eventArgs)
         {
-            var c = GetPinchUpdatedNotifyScale(recognizer);
-            if (c.CanExecute(eventArgs.Scale))
-                c.Execute(eventArgs.Scale);
+            var command = GetPinchUpdatedNotifyScale(recognizer);
+            if (command.CanExecute(eventArgs.Scale))
+                command.Execute(eventArgs.Scale);
         }
 
         #region PinchUpdatedNotifyScale Property

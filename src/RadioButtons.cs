@@ -31,9 +31,9 @@ namespace Xamarin.Forms.BehaviorsPack
         private static void OnCheckedChanged(object o, EventArgs eventArgs)
         {
             // The command is looked up on each raise, so the currently bound command runs.
-            var c = GetCheckedChanged((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetCheckedChanged((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region CheckedChanged Property
@@ -64,9 +64,9 @@ namespace Xamarin.Forms.BehaviorsPack
         /// </summary>
         private static void OnCheckedChangedNotifyValue(object o, CheckedChangedEventArgs eventArgs)
         {
-            var c = GetCheckedChangedNotifyValue((BindableObject)o);
-            if (c.CanExecute(eventArgs.Value))
-                c.Execute(eventArgs.Value);
+            var command = GetCheckedChangedNotifyValue((BindableObject)o);
+            if (command.CanExecute(eventArgs.Value))
+                command.Execute(eventArgs.Value);
         }
 
         #region CheckedChangedNotifyValue Property

@@ -31,9 +31,9 @@ namespace Xamarin.Forms.BehaviorsPack
         private static void OnRefreshing(object o, EventArgs eventArgs)
         {
             // The command is read when the event fires, so a command bound later is the one run.
-            var c = GetRefreshing((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetRefreshing((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region Refreshing Property

@@ -31,9 +31,9 @@ namespace Xamarin.Forms.BehaviorsPack
         private static void OnSizeChanged(object o, EventArgs eventArgs)
         {
             // The sender is the RowDefinition that was subscribed, so the cast holds.
-            var c = GetSizeChanged((BindableObject)o);
-            if (c.CanExecute(null))
-                c.Execute(null);
+            var command = GetSizeChanged((BindableObject)o);
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
 
         #region SizeChanged Property
